@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ApiConfig : ScriptableObject
+{
+    public string baseUrl;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GreenFunTimer
+{
+    public class InfoPanel : MonoBehaviour
+    {
+        public Button CancelTicketButton;
+    }
+}
