@@ -181,7 +181,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal Task task;
-        public bool isDone => task.IsCompleted;
     }
 
     public class Coroutine : YieldInstruction
