@@ -16,7 +16,7 @@ public class GreenFunTimerTests : SceneTest
         StartScene();
         Type("set BetManager m_TotalBetAmount 20", "set ApiHandler m_WinAmount 50", "set Roulette InnerStop 9", "click SpinButton", "wait 4");
 
-        Assert.Equal(324, WheelAngle, 3);
+        Assert.Equal(0, WheelAngle, 3);
         Assert.Contains("[audio] Effects: PlayOneShot WheelRotate", Output);
         Assert.Contains("[audio] Effects: Stop", Output);
         Assert.Contains("[audio] Effects: PlayOneShot Win", Output);

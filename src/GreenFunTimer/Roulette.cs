@@ -66,7 +66,7 @@ namespace GreenFunTimer
             innerRewards["6"] = -216;
             innerRewards["7"] = -324;
             innerRewards["8"] = -72;
-            innerRewards["9"] = 324;
+            innerRewards["9"] = 0;
         }
 
         private void SetupButtonListeners()
