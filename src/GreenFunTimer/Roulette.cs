@@ -36,7 +36,7 @@ namespace GreenFunTimer
         [Header("UI Controls")]
         public Button SpinBtton;
 
-        private Rigidbody2D rbody1; // Inner wheel Rigidbody
+        private Rigidbody2D innerWheelBody;
         private bool isSpinning = false;
         private bool isWheelAngleSet = false;
         private bool innerWheelStopped = false;
@@ -51,7 +51,7 @@ namespace GreenFunTimer
 
         private void InitializeWheelComponents()
         {
-            rbody1 = In.GetComponent<Rigidbody2D>();
+            innerWheelBody = In.GetComponent<Rigidbody2D>();
         }
 
         private void SetupRewardPositions()
@@ -121,10 +121,10 @@ namespace GreenFunTimer
 
         private void StartWheelRotation()
         {
-            rbody1.simulated = true;
+            innerWheelBody.simulated = true;
             // A negative angular velocity turns the wheel clockwise, the same direction the eased
             // stop continues in.
-            rbody1.angularVelocity = -RotatePower;
+            innerWheelBody.angularVelocity = -RotatePower;
             isSpinning = true;
 
             StartCoroutine(StopAtTarget());
@@ -141,8 +141,8 @@ namespace GreenFunTimer
         {
             // Physics is switched off so it does not fight SmoothRotate, which sets the transform
             // directly.
-            rbody1.simulated = false;
-            rbody1.angularVelocity = 0f;
+            innerWheelBody.simulated = false;
+            innerWheelBody.angularVelocity = 0f;
         }
 
         private void CalculateTargetAngles()
